@@ -46,5 +46,13 @@ namespace SollaTor.Tests
 			var testo = new AzureBaseAnalizzaDocumentoPdf("chiave", Endpoint).fncAzureBaseAnalizzaDocumentoPdf("prebuilt-read", file);
 			Assert.Equal(["Fattura numero 12", "Cliente Rossi Spa"], testo.ToString().TrimEnd().Split(Environment.NewLine));
 		}
+
+		[Fact]
+		public void TabelleConTitoloECoppieDelleColonne1e3()
+		{
+			var file = CreaPdf([], [["Anagrafica", "Campo", "", "Valore"], ["1", "Nome", "", "Mario"]], [["Totali", "Imponibile"], ["", "100"]]);
+			var testo = new AzureTagAnalizzaDocumentoPdf("chiave", Endpoint).fncAzureTagAnalizzaDocumentoPdf("prebuilt-layout", file);
+			Assert.Equal(["Table 1", "INIZIO TABELLA: Anagrafica", "Campo = Valore", "Nome = Mario", "FINE TABELLA: Anagrafica", "Table 2", "INIZIO TABELLA: Totali", "FINE TABELLA: Totali"], testo.ToString().TrimEnd().Split(Environment.NewLine));
+		}
 	}
 }

@@ -29,11 +29,11 @@ namespace SollaTor
 			// Estrai l'intestazione, il corpo e il fondo delle tabelle
 			for (int tblIdx = 0; tblIdx < result.Tables.Count; tblIdx++)
 			{
-				Console.WriteLine($"Table {(tblIdx + 1)}");
+				sb.AppendLine($"Table {(tblIdx + 1)}");
 
 				var intestazioneTabella = result.Tables[tblIdx].Cells.FirstOrDefault(c => c.RowIndex == 0 && c.ColumnIndex == 0);
 				string tabella = intestazioneTabella != null ? intestazioneTabella.Content.Trim() : $"Table {(tblIdx + 1)}";
-				Console.WriteLine("INIZIO TABELLA: " + tabella);
+				sb.AppendLine("INIZIO TABELLA: " + tabella);
 
 				// Stampa le coppie chiave/valore delle colonne 1 e 3 di ogni riga
 				for (int rowIndex = 0; rowIndex < result.Tables[tblIdx].RowCount; rowIndex++)
@@ -45,10 +45,10 @@ namespace SollaTor
 					{
 						string key = keyCell.Content.Trim();
 						string value = valueCell.Content.Trim();
-						Console.WriteLine($"{key} = {value}");
+						sb.AppendLine($"{key} = {value}");
 					}
 				}
-				Console.WriteLine("FINE TABELLA: " + tabella);
+				sb.AppendLine("FINE TABELLA: " + tabella);
 			}
 			return sb;
 		}
