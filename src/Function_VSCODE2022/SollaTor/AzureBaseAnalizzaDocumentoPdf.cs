@@ -1,7 +1,5 @@
 using Azure.AI.FormRecognizer.DocumentAnalysis;
 using Azure;
-using Azure.Core;
-using Azure.AI.FormRecognizer;
 using System;
 using System.IO;
 using System.Text;
